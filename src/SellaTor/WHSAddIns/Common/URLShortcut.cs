@@ -18,6 +18,16 @@ namespace SellaTor.WHSAddIns.Common
         int GetUrl();
         void InvokeCommand([In] ref URLINVOKECOMMANDINFO purlici);
     }
+    /// <summary>
+    /// The coclass interface of InternetShortcutClass, as a type library import writes it: new
+    /// InternetShortcut() creates the shell's internet shortcut object.
+    /// </summary>
+    [ComImport]
+    [Guid("CABB0DA0-DA57-11CF-9974-0020AFD79762")]
+    [CoClass(typeof(InternetShortcutClass))]
+    internal interface InternetShortcut : IUniformResourceLocatorW
+    {
+    }
     [ComImport]
     [Guid("FBF23B40-E3F0-101B-8488-00AA003E56F8")]
     [TypeLibType(2)]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
@@ -7,6 +8,7 @@ using System.Runtime.InteropServices;
 using SellaTor.WHSAddIns.Common;
 using SellaTor.WHSAddIns.Controls;
 using Microsoft.Win32;
+using Shell32;
 
 namespace SellaTor.WHSAdmin.Common
 {
@@ -27,6 +29,22 @@ namespace SellaTor.WHSAdmin.Common
             {
                 return Properties.Resources.CustomLinksFolder;
             }
+        }
+
+        /// <summary>
+        /// A ShellLink for each .lnk and .url file in Folder, read through the shell, in name order.
+        /// </summary>
+        public List<ShellLink> EnumerateShellLinks()
+        {
+            List<ShellLink> links = new List<ShellLink>();
+            foreach (FolderItem item in new Shell().NameSpace(Folder).Items())
+            {
+                string extension = Path.GetExtension(item.Path).ToLowerInvariant();
+                if (item.IsLink && (extension == ".lnk" || extension == ".url"))
+                    links.Add(new ShellLink(item.Path, (IShellLinkDual)item.GetLink));
+            }
+            links.Sort((a, b) => String.Compare(a.Name, b.Name, StringComparison.CurrentCultureIgnoreCase));
+            return links;
         }
     }
 

@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using Microsoft.HomeServer.ConsoleTab;
-using Microsoft.HomeServer.ConsoleTab.Interop;
 using SellaTor.WHSAdmin;
 using Microsoft.HomeServer.Controls;
 using System.IO;

@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using SellaTor.WHSAdmin;
 using SellaTor.WHSAdmin.Properties;
 using Microsoft.HomeServer.Extensibility;
-using Microsoft.HomeServer.HomeServerControls;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Diagnostics.CodeAnalysis;

@@ -9,7 +9,7 @@ using Microsoft.HomeServer.Extensibility;
 using System.Runtime.InteropServices;
 using System.Drawing;
 
-using SellaTor.WHSAddIns.Common.CSIDL;
+using static SellaTor.WHSAddIns.Common.CSIDL;
 using SellaTor.WHSAddIns.Common;
 using SellaTor.WHSAddIns.Controls;
 using SellaTor.WHSAdmin.Common;
