@@ -19,6 +19,8 @@ namespace Microsoft.HomeServer.HomeServerConsole
         public static void Main()
         {
             Application.EnableVisualStyles();
+            // As the .NET Framework does on Windows, an add-in's unhandled error is shown and the console goes on.
+            Application.ThreadException += (sender, e) => MessageBox.Show(e.Exception.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             Application.Run(new MainForm());
         }
 

@@ -9,6 +9,12 @@ namespace Microsoft.HomeServer.Controls
     /// <summary>The console's toolbar.</summary>
     public class ConsoleToolBar : ToolStrip
     {
+        public ConsoleToolBar()
+        {
+            // As on Windows, a click in the overflow drop-down is the toolbar's ItemClicked (Mono
+            // reports it to the drop-down only).
+            this.OverflowButton.DropDown.ItemClicked += (sender, e) => this.OnItemClicked(e);
+        }
     }
 
     /// <summary>A button of the console's toolbar.</summary>
