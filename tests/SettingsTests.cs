@@ -64,5 +64,19 @@ namespace SellaTor.WHSAdmin.Tests
             Assert.Equal(13, saved.BuiltInCommandItemSettings.Count(s => s.Visible));
             Assert.Throws<KeyNotFoundException>(() => Button(new MainTabUserControl(982, 565, new RecordingConsoleServices()), "Task Manager"));
         }
+
+        [Fact]
+        public void AddUrlRunsTheWizardOnTheCustomLinksFolder()
+        {
+            HomeServerSettingsExtender extender = new HomeServerSettingsExtender(640, 480, new RecordingConsoleServices());
+            Control page = extender.TabControl;
+            extender.Prepare();
+
+            // The wizard's internet shortcut is a COM object: under Mono it stops at ole32.
+            Exception error = Record.Exception(() => Field<Button>(page, "btnAddURL").PerformClick());
+            Assert.Contains("ole32", error.Message);
+            Assert.Contains("AddURLWizard..ctor", error.StackTrace);
+            Assert.True(Directory.Exists(Properties.Resources.CustomLinksFolder));
+        }
     }
 }

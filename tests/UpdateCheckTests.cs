@@ -1,6 +1,9 @@
 using System;
+using System.ComponentModel;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin;
 using SellaTor.WHSAddIns.Controls;
@@ -22,13 +25,19 @@ namespace SellaTor.WHSAdmin.Tests
             NewSettingsFolder();
         }
 
-        /// <summary>Starts the update service stand-in on a free port and points the add-in at it.</summary>
-        private void StartService(string newestVersion)
+        private static int FreePort()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
+            return port;
+        }
+
+        /// <summary>Starts the update service stand-in on a free port and points the add-in at it.</summary>
+        private void StartService(string newestVersion)
+        {
+            int port = FreePort();
             this.service = new UpdateServiceStandIn(port, newestVersion, "http://updates.example/news");
             Properties.Settings.Default[ServiceSetting] = "http://127.0.0.1:" + port + "/UpdateService.asmx";
         }
@@ -40,17 +49,25 @@ namespace SellaTor.WHSAdmin.Tests
                 this.service.Dispose();
         }
 
+        /// <summary>A new main tab, once its first update check has finished.</summary>
+        private static MainTabUserControl TabAfterUpdateCheck()
+        {
+            MainTabUserControl tab = new MainTabUserControl(982, 565, new RecordingConsoleServices());
+            BackgroundWorker worker = Field<BackgroundWorker>(tab, "bwUpdateCheck");
+            for (int i = 0; i < 100 && (worker.IsBusy || i < 5); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(50);
+            }
+            return tab;
+        }
+
         [Fact]
         public void NewerVersionShowsTheBannerWithItsLinkUntilClosed()
         {
             StartService("99.1.0.0");
-            MainTabUserControl tab = new MainTabUserControl(982, 565, new RecordingConsoleServices());
+            MainTabUserControl tab = TabAfterUpdateCheck();
             Panel banner = Field<Panel>(tab, "pnlUpdate");
-            for (int i = 0; i < 100 && !banner.Visible; i++)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(50);
-            }
 
             Assert.True(banner.Visible);
             HtmlLinkPanelExt link = Field<HtmlLinkPanelExt>(tab, "lnkUpdate");
@@ -58,6 +75,16 @@ namespace SellaTor.WHSAdmin.Tests
             Assert.Equal("http://updates.example/news", link.Url);
             Field<Button>(tab, "btnUpdateClose").PerformClick();
             Assert.False(banner.Visible);
+        }
+
+        [Fact]
+        public void NoBannerWhenNotificationIsOff()
+        {
+            UserSettings settings = Properties.Resources.ReadSettings();
+            settings.UpdateNotification = false;
+            Properties.Resources.SaveSettings(settings);
+            StartService("99.1.0.0");
+            Assert.False(Field<Panel>(TabAfterUpdateCheck(), "pnlUpdate").Visible);
         }
 
         [Fact]
@@ -71,6 +98,34 @@ namespace SellaTor.WHSAdmin.Tests
 
             StartService(UpdateCheck.CurrentVersion.ToString());
             Assert.False(new UpdateCheck().CheckAvailability());
+        }
+
+        [Fact]
+        public void AReplyForAnotherCertificateIsNoUpdate()
+        {
+            int port = FreePort();
+            using (HttpListener otherService = new HttpListener())
+            {
+                otherService.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                otherService.Start();
+                otherService.BeginGetContext(result =>
+                {
+                    HttpListenerContext context = otherService.EndGetContext(result);
+                    byte[] reply = Encoding.UTF8.GetBytes(
+                        "<soap:Envelope xmlns:soap='http://schemas.xmlsoap.org/soap/envelope/'><soap:Body>" +
+                        "<WHSAdminUpdateCheckResponse xmlns='http://updates.example/'><WHSAdminUpdateCheckResult>" +
+                        "<certID>" + Guid.NewGuid() + "</certID><InfoURL>http://updates.example/news</InfoURL><Version>99.1.0.0</Version>" +
+                        "</WHSAdminUpdateCheckResult></WHSAdminUpdateCheckResponse></soap:Body></soap:Envelope>");
+                    context.Response.ContentType = "text/xml; charset=utf-8";
+                    context.Response.OutputStream.Write(reply, 0, reply.Length);
+                    context.Response.Close();
+                }, null);
+                Properties.Settings.Default[ServiceSetting] = "http://127.0.0.1:" + port + "/UpdateService.asmx";
+
+                UpdateCheck check = new UpdateCheck();
+                Assert.False(check.CheckAvailability());
+                Assert.Equal(new Version(), check.AvailableVersion);
+            }
         }
     }
 }
