@@ -133,14 +133,13 @@ namespace SellaTor.WHSAdmin.Tests
         [Fact]
         public void MinimizeMinimisesTheConsoleWindow()
         {
-            using (Form console = new Form())
-            {
-                MainTabUserControl tab = NewTab();
-                // Xvfb has no window manager to iconify a shown window: the state is read unshown.
-                console.Controls.Add(tab);
-                Field<ToolStripStatusLabel>(tab, "slMinimize").PerformClick();
-                Assert.Equal(FormWindowState.Minimized, console.WindowState);
-            }
+            // Not disposed: the tab stays subscribed to settings changes. Xvfb has no window
+            // manager to iconify a shown window, so the state is read unshown.
+            Form console = new Form();
+            MainTabUserControl tab = NewTab();
+            console.Controls.Add(tab);
+            Field<ToolStripStatusLabel>(tab, "slMinimize").PerformClick();
+            Assert.Equal(FormWindowState.Minimized, console.WindowState);
         }
 
         [Fact]
