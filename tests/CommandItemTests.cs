@@ -70,6 +70,10 @@ namespace SellaTor.WHSAdmin.Tests
             Assert.Equal(CSIDL.CSIDLValues.CSIDL_PRINTERS, copy.csidl);
             Assert.Equal(id, copy.ID);
             Assert.Equal("My printers", copy.Caption);
+            File.WriteAllText(Path.Combine(this.settingsFolder, "Site.url"), "[InternetShortcut]\r\nURL=http://site.example/\r\n");
+            CommandItem site = new CommandItem("Site.url", Link("Site.url"));
+            site.ID = id;
+            Assert.Equal(id, ((CommandItem)site.Clone()).ID);
             Assert.Throws<ArgumentException>(() => new CommandItem(CSIDL.CSIDLValues.CSIDL_UNDEFINED));
         }
 

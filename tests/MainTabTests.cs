@@ -114,12 +114,15 @@ namespace SellaTor.WHSAdmin.Tests
             Assert.NotSame(((CommandItem)custom[1].Tag).Browser, ((CommandItem)custom[0].Tag).Browser);
             Assert.True(((ToolStripButton)custom[0]).Checked);
 
-            // Opening the overflow drop-down reads the folder again.
+            // Opening the overflow drop-down reads the folder again; a link that stays keeps its browser.
+            WebBrowserExt docs = ((CommandItem)custom[0].Tag).Browser;
             File.Delete(Path.Combine(links, "Mail.url"));
             File.WriteAllText(Path.Combine(links, "Wiki.url"), "[InternetShortcut]\r\nURL=http://wiki.example/\r\n");
             ToolBar(tab).OverflowButton.ShowDropDown();
             ToolBar(tab).OverflowButton.HideDropDown();
             Assert.Equal(new[] { "&Docs", "&News", "&Tool", "&Wiki" }, ToolBar(tab).Items.Cast<ToolStripItem>().Skip(17).Take(4).Select(b => b.Text));
+            Click(tab, ToolBar(tab).Items[17]);
+            Assert.Same(docs, ((CommandItem)ToolBar(tab).Items[17].Tag).Browser);
         }
 
         [Fact]
@@ -133,13 +136,14 @@ namespace SellaTor.WHSAdmin.Tests
         [Fact]
         public void MinimizeMinimisesTheConsoleWindow()
         {
-            // Not disposed: the tab stays subscribed to settings changes. Xvfb has no window
-            // manager to iconify a shown window, so the state is read unshown.
-            Form console = new Form();
-            MainTabUserControl tab = NewTab();
-            console.Controls.Add(tab);
-            Field<ToolStripStatusLabel>(tab, "slMinimize").PerformClick();
-            Assert.Equal(FormWindowState.Minimized, console.WindowState);
+            using (Form console = new Form())
+            {
+                MainTabUserControl tab = NewTab();
+                // Xvfb has no window manager to iconify a shown window: the state is read unshown.
+                console.Controls.Add(tab);
+                Field<ToolStripStatusLabel>(tab, "slMinimize").PerformClick();
+                Assert.Equal(FormWindowState.Minimized, console.WindowState);
+            }
         }
 
         [Fact]

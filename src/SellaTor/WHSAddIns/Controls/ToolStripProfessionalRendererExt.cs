@@ -72,13 +72,13 @@ namespace SellaTor.WHSAddIns.Controls
                     {
                         g.FillRectangle(brush, bounds);
                     }
-                    // On the gradient path this returns before the border is drawn, so only the
-                    // system-colors path and the zero-size case reach the border below.
-                    return;
                 }
-                using (Brush brush = new SolidBrush(ColorTable.ButtonPressedHighlight))
+                else
                 {
-                    g.FillRectangle(brush, bounds);
+                    using (Brush brush = new SolidBrush(ColorTable.ButtonPressedHighlight))
+                    {
+                        g.FillRectangle(brush, bounds);
+                    }
                 }
             }
             using (Pen pen = new Pen(ColorTable.ButtonPressedBorder))

@@ -399,6 +399,7 @@ namespace SellaTor.WHSAdmin.Common
                 case CommandItemKind.FolderLink:
                     // The copy shares this item's ShellLink instance rather than a new one.
                     c = new CommandItem(Executable, m_shellink);
+                    c.ID = ID;
                     break;
             }
             if (c != null)

@@ -206,13 +206,13 @@ namespace SellaTor.WHSAdmin.Wizards
             }
             else if (inputName.IndexOfAny("\\/:*?\"<>|".ToCharArray()) >= 0)
             {
-                m_bbFileName = new MessageBubble();
+                m_bbFileName = m_bbFileName ?? new MessageBubble();
                 m_bbFileName.Show(txFileName, System.Windows.Forms.ToolTipIcon.None, string.Empty, SellaTor.WHSAdmin.Properties.Resources.wiz_p1_InvalidCharacter, 0, 0);
                 IsFileNameOK = false;
             }
             else if (GetSaveFile().Exists)
             {
-                m_bbFileName = new MessageBubble();
+                m_bbFileName = m_bbFileName ?? new MessageBubble();
                 m_bbFileName.Show(txFileName, System.Windows.Forms.ToolTipIcon.None, string.Empty, SellaTor.WHSAdmin.Properties.Resources.wiz_p1_NameExists, 0, 0);
                 IsFileNameOK = false;
             }

@@ -49,6 +49,8 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 			{
 				components.Dispose();
 			}
+			if (disposing)
+				ChangeNotifier.Instance.Changed -= new EventHandler(this.SettingsChangeNotifier_SettingsChanged);
 			base.Dispose(disposing);
 		}
 
@@ -481,17 +483,27 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 		{
 			this.tb.SuspendLayout();
 
-			// Delete old custom buttons:
+			// Delete old custom buttons, keeping the items that hold a browser so that the
+			// recreated buttons of the same links take it over:
+			Dictionary<string, CommandItem> oldItems = new Dictionary<string, CommandItem>();
+			CommandItem item;
 			while (this.tb.Items[this.tb.Items.Count - 1].Name.ToLower() != Resources.CustomSeperatorID.ToLower())
+			{
+				item = this.tb.Items[this.tb.Items.Count - 1].Tag as CommandItem;
+				if (item != null && item.Browser != null)
+					oldItems[item.Executable] = item;
 				this.tb.Items.Remove(this.tb.Items[this.tb.Items.Count - 1]);
+			}
 
 			// Recreate custom buttons:
 			CustomShellLinks items = new CustomShellLinks();
 			ConsoleToolBarButtonExt tbtn;
-			CommandItem item;
+			CommandItem oldItem;
 			foreach (ShellLink link in items.EnumerateShellLinks())
 			{
 				item = new CommandItem(link.LnkFilepath, link);
+				if (oldItems.TryGetValue(link.LnkFilepath, out oldItem) && oldItem.Kind == item.Kind)
+					item.Browser = oldItem.Browser;
 				tbtn = item.ToConsoleToolBarButton();
 				tbtn.Tag = item;
 				tb.Items.Add(tbtn);
