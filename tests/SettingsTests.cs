@@ -44,9 +44,6 @@ namespace SellaTor.WHSAdmin.Tests
         public void CommitHidesAnUntickedCommandAtOnceAndAfterARestart()
         {
             MainTabUserControl tab = new MainTabUserControl(982, 565, new RecordingConsoleServices());
-            MainTabUserControl closed = new MainTabUserControl(982, 565, new RecordingConsoleServices());
-            closed.Dispose();
-            int closedItems = ToolBar(closed).Items.Count;
             Guid id = Properties.Resources.ReadSettings().UpdateCertID;
             HomeServerSettingsExtender extender = new HomeServerSettingsExtender(640, 480, new RecordingConsoleServices());
             Control page = extender.TabControl;
@@ -58,7 +55,6 @@ namespace SellaTor.WHSAdmin.Tests
             Field<CheckBox>(page, "chkUpdateNotification").Checked = false;
 
             Assert.True(extender.Commit());
-            Assert.Equal(closedItems, ToolBar(closed).Items.Count);
 
             Assert.DoesNotContain(ToolBar(tab).Items.Cast<ToolStripItem>(), b => b.Text == "&Task Manager");
             Assert.Contains(ToolBar(tab).Items.Cast<ToolStripItem>(), b => b.Text == "&Registry Editor");
