@@ -386,30 +386,30 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 			// URL browser survives.
 			this.DisposeBrowsers();
 
-			ConsoleToolBarButtonExt extItemResource = new ConsoleToolBarButtonExt();
-			ConsoleToolBarButtonExt extItemHome = new ConsoleToolBarButtonExt();
+			ConsoleToolBarButtonExt btnBack = new ConsoleToolBarButtonExt();
+			ConsoleToolBarButtonExt btnForward = new ConsoleToolBarButtonExt();
 
 			// Back and Forward Buttons:
-			extItemResource.DisplayStyle = ToolStripItemDisplayStyle.Image;
-			extItemResource.Image = global::SellaTor.WHSAdmin.Properties.Resources.NavBack;
-			extItemResource.ImageTransparentColor = System.Drawing.Color.Magenta;
-			extItemResource.Name = "btnBack";
-			extItemResource.Enabled = false;
-			extItemResource.Padding = new System.Windows.Forms.Padding(0, 0, 0, 0);
-			extItemResource.Size = new System.Drawing.Size(40, 28);
-			extItemResource.Text = global::SellaTor.WHSAdmin.Properties.Resources.btnBackCaption;
+			btnBack.DisplayStyle = ToolStripItemDisplayStyle.Image;
+			btnBack.Image = global::SellaTor.WHSAdmin.Properties.Resources.NavBack;
+			btnBack.ImageTransparentColor = System.Drawing.Color.Magenta;
+			btnBack.Name = "btnBack";
+			btnBack.Enabled = false;
+			btnBack.Padding = new System.Windows.Forms.Padding(0, 0, 0, 0);
+			btnBack.Size = new System.Drawing.Size(40, 28);
+			btnBack.Text = global::SellaTor.WHSAdmin.Properties.Resources.btnBackCaption;
 
-			extItemHome.DisplayStyle = ToolStripItemDisplayStyle.Image;
-			extItemHome.Image = global::SellaTor.WHSAdmin.Properties.Resources.NavForward;
-			extItemHome.ImageTransparentColor = System.Drawing.Color.Magenta;
-			extItemHome.Name = "btnForward";
-			extItemHome.Enabled = false;
-			extItemHome.Padding = new System.Windows.Forms.Padding(0, 0, 0, 0);
-			extItemHome.Size = new System.Drawing.Size(40, 28);
-			extItemHome.Text = global::SellaTor.WHSAdmin.Properties.Resources.btnForwardCaption;
+			btnForward.DisplayStyle = ToolStripItemDisplayStyle.Image;
+			btnForward.Image = global::SellaTor.WHSAdmin.Properties.Resources.NavForward;
+			btnForward.ImageTransparentColor = System.Drawing.Color.Magenta;
+			btnForward.Name = "btnForward";
+			btnForward.Enabled = false;
+			btnForward.Padding = new System.Windows.Forms.Padding(0, 0, 0, 0);
+			btnForward.Size = new System.Drawing.Size(40, 28);
+			btnForward.Text = global::SellaTor.WHSAdmin.Properties.Resources.btnForwardCaption;
 
 			this.tb.Items.AddRange(new ToolStripItem[] {
-				extItemResource, extItemHome});
+				btnBack, btnForward});
 
 			// Built-In toolbar buttons from settings:
 			ConsoleToolBarButtonExt tbtn;
