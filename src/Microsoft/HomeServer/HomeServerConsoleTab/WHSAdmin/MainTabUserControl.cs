@@ -705,8 +705,8 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 
 			browser.PerformLayout();
 
-			browser.CanGoBackChanged += new EventHandler(this.axWebBrowserExt_CanGoBackChanged);
-			browser.CanGoForwardChanged += new EventHandler(this.axWebBrowserExt_CanGoForwardChanged);
+			browser.CanGoBackChanged += new EventHandler(this.WebBrowserExt_CanGoBackChanged);
+			browser.CanGoForwardChanged += new EventHandler(this.WebBrowserExt_CanGoForwardChanged);
 			browser.Navigated += new WebBrowserNavigatedEventHandler(this.WebBrowserExt_Navigated);
 			return browser;
 		}
@@ -714,8 +714,8 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 		private void WebBrowserExt_Navigated(object sender, WebBrowserNavigatedEventArgs e)
 		{
 			// Fix status changed event...
-			this.axWebBrowserExt_CanGoForwardChanged(sender, e);
-			this.axWebBrowserExt_CanGoBackChanged(sender, e);
+			this.WebBrowserExt_CanGoForwardChanged(sender, e);
+			this.WebBrowserExt_CanGoBackChanged(sender, e);
 
 			// Determine location:
 			string loc = String.Empty;
@@ -749,13 +749,13 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 			}
 		}
 
-		private void axWebBrowserExt_CanGoForwardChanged(object sender, EventArgs e)
+		private void WebBrowserExt_CanGoForwardChanged(object sender, EventArgs e)
 		{
 			((ConsoleToolBarButtonExt)this.tb.Items["btnForward"]).Enabled =
 				((WebBrowserExt)sender).CanGoForward;
 		}
 
-		private void axWebBrowserExt_CanGoBackChanged(object sender, EventArgs e)
+		private void WebBrowserExt_CanGoBackChanged(object sender, EventArgs e)
 		{
 			((ConsoleToolBarButtonExt)this.tb.Items["btnBack"]).Enabled =
 				((WebBrowserExt)sender).CanGoBack;
