@@ -299,7 +299,7 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 			m_pnlUpdateOriginalHeight = this.pnlUpdate.Height;
 			this.pnlUpdate.Height = 0;
 
-			((LinkLabel)this.lnkUpdate.LinkLabel).LinkClicked += new LinkLabelLinkClickedEventHandler(this.btnUpdateClose_Click);
+			this.lnkUpdate.LinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(this.btnUpdateClose_Click);
 			this.statusStrip.Renderer = new ToolStripProfessionalRendererExt();
 
 			this.tb.OverflowButton.DropDownOpening += new EventHandler(this.OverflowButton_DropDownOpening);
@@ -348,7 +348,7 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 			//*** End of timer setup ***
 
 			//*** Needed in order to set correct language war Tooltip for Power Off-Button ***
-			ShutdownDialogEx dummy = new ShutdownDialogEx();
+			new ShutdownDialogEx();
 		}
 		#endregion
 
@@ -450,7 +450,7 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 				WebBrowserExt browser = ctrl as WebBrowserExt;
 				// The shared URL browser is excluded so that it and its history outlive a toolbar
 				// rebuild.
-				if (this.m_URLBrowser != null && (object)browser == (object)this.m_URLBrowser)
+				if (this.m_URLBrowser != null && browser == this.m_URLBrowser)
 					browser = null;
 
 				if (browser != null)
@@ -598,7 +598,7 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 						if (ctbe2 == null)
 							continue;
 
-						if ((object)ctbe2 != (object)e.ClickedItem)
+						if (ctbe2 != e.ClickedItem)
 							ctbe2.Checked = false;
 						else
 							ctbe2.Checked = true;
@@ -671,19 +671,19 @@ namespace Microsoft.HomeServer.HomeServerConsoleTab.WHSAdmin
 			else
 			{
 				// Open settings? :
-				if ((object)e.ClickedItem == (object)this.tb.Items["btnCustomize"])
+				if (e.ClickedItem == this.tb.Items["btnCustomize"])
 				{
 					this.m_consoleServices.OpenSettings(new Guid(Resources.AddInGUID));
 				}
 				else if (this.m_activeBrowser != null)
 				{
 					// Back button? :
-					if ((object)e.ClickedItem == (object)this.tb.Items["btnBack"])
+					if (e.ClickedItem == this.tb.Items["btnBack"])
 					{
 						this.m_activeBrowser.GoBack();
 					}
 					// Forward button? :
-					else if ((object)e.ClickedItem == (object)this.tb.Items["btnForward"])
+					else if (e.ClickedItem == this.tb.Items["btnForward"])
 					{
 						this.m_activeBrowser.GoForward();
 					}
