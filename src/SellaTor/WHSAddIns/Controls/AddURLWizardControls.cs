@@ -55,7 +55,7 @@ namespace SellaTor.WHSAddIns.Controls
 
             this.Text = text;
 
-            this.MouseEnter += ConsoleToolBarBtton_MouseEnter;
+            this.MouseEnter += ConsoleToolBarButton_MouseEnter;
             this.MouseLeave += ConsoleToolBarButton_MouseLeave;
         }
 
@@ -63,7 +63,7 @@ namespace SellaTor.WHSAddIns.Controls
         /// Hover switches to the dark colour and leaving restores the light one, matching the
         /// console toolbar buttons.
         /// </summary>
-        void ConsoleToolBarBtton_MouseEnter(object sender, EventArgs e)
+        void ConsoleToolBarButton_MouseEnter(object sender, EventArgs e)
         {
             this.ForeColor = darkColor;
         }
