@@ -55,14 +55,13 @@ namespace SellaTor.WHSAdmin.Common
 
                     UpdateService updateService = new UpdateService();
                     UpdateInfo updateInfo = updateService.WHSAdminUpdateCheck(UpdateCheck.CurrentVersion.ToString(), CertificatesList.ToArray());
-                    String currentVersion = updateInfo.Version;
                     // A version from the service is accepted only when the reply's certID matches
                     // the configured one; otherwise AvailableVersion stays 0.0.
                     if (currentCert == updateInfo.certID)
                     {
                         // A malformed version string throws here and is swallowed below, leaving
                         // no update reported.
-                        m_availableVersion = new Version(currentVersion);
+                        m_availableVersion = new Version(updateInfo.Version);
                         m_infoURL = updateInfo.InfoURL ?? String.Empty;
                     }
                     hasUpdate = m_availableVersion > UpdateCheck.CurrentVersion;
