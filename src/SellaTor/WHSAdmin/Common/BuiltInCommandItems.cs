@@ -55,9 +55,9 @@ namespace SellaTor.WHSAdmin.Common
             // The Show Desktop shortcut is written to the settings folder each time the singleton
             // is built; if the folder is missing, WriteAllText throws and type initialization
             // fails.
-            String tempFile = System.IO.Path.Combine(Resources.SettingsFolder, "LaunchDesktop.scf");
-            File.WriteAllText(tempFile, "[Shell]\r\nCommand=2\r\nIconFile=explorer.exe,3\r\n[Taskbar]\r\nCommand=ToggleDesktop");
-            CommandItem desktopCommand = new CommandItem(tempFile, new Guid("{D0275364-1C98-4064-8384-32BDB0129779}"));
+            String launchDesktopFile = System.IO.Path.Combine(Resources.SettingsFolder, "LaunchDesktop.scf");
+            File.WriteAllText(launchDesktopFile, "[Shell]\r\nCommand=2\r\nIconFile=explorer.exe,3\r\n[Taskbar]\r\nCommand=ToggleDesktop");
+            CommandItem desktopCommand = new CommandItem(launchDesktopFile, new Guid("{D0275364-1C98-4064-8384-32BDB0129779}"));
             _builtInCommandItems.Add(desktopCommand.ID, desktopCommand);
 
             CommandItem desktopViewCommand = new CommandItem("shell:::{13E7F612-F261-4391-BEA2-39DF4F3FA311}", new Guid("{7824F393-EA39-41b2-94E6-046ED6035B99}"));
