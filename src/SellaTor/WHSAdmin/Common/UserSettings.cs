@@ -47,14 +47,14 @@ namespace SellaTor.WHSAdmin.Common {
 		/// </summary>
 		private static List<BuiltInCommandItemSetting> DefaultBuiltInCommandItemSettings {
 			get {
-				List<BuiltInCommandItemSetting> bicis = new List<BuiltInCommandItemSetting>();
-				foreach (CommandItem bici in BuiltInCommandItems.Instance) {
-					BuiltInCommandItemSetting dbici = new BuiltInCommandItemSetting();
-					dbici.ID = bici.ID;
-					dbici.Visible = true;
-					bicis.Add(dbici);
+				List<BuiltInCommandItemSetting> settings = new List<BuiltInCommandItemSetting>();
+				foreach (CommandItem item in BuiltInCommandItems.Instance) {
+					BuiltInCommandItemSetting setting = new BuiltInCommandItemSetting();
+					setting.ID = item.ID;
+					setting.Visible = true;
+					settings.Add(setting);
 				}
-				return bicis;
+				return settings;
 			}
 		}
 	}
