@@ -79,7 +79,7 @@ namespace SellaTor.WHSAdmin.Wizards
             m_successIcon.Visible = false;
             WizardPage.PlaceControlOnPanel(m_successIcon, regionPanel, ref paneltop, 0);
             Microsoft.HomeServer.Controls.WizardPageFieldLabel lbl = new Microsoft.HomeServer.Controls.WizardPageFieldLabel(SellaTor.WHSAdmin.Properties.Resources.wiz_p2_Creating);
-            lbl.Height = 20;
+            lbl.Height = elementHeight;
             lbl.Left = this.m_successIcon.Left + this.m_successIcon.Width;
             // The label fills what is left of the row to the right of the status icon.
             lbl.Width = regionPanel.Width - lbl.Left;
@@ -90,12 +90,12 @@ namespace SellaTor.WHSAdmin.Wizards
             // One empty row is left between the "creating" line and the result text, and another
             // before the finish text.
             paneltop += elementHeight;
-            WizardPage.PlaceControlOnPanel(m_lblSuccess, regionPanel, ref paneltop, (3) * elementHeight);
+            WizardPage.PlaceControlOnPanel(m_lblSuccess, regionPanel, ref paneltop, 3 * elementHeight);
 
             m_lblFinish = new Microsoft.HomeServer.Controls.WizardPageFieldLabel();
             m_lblFinish.Size = new Size(m_lblSuccess.Width, elementHeight);
             paneltop += elementHeight;
-            WizardPage.PlaceControlOnPanel(m_lblFinish, regionPanel, ref paneltop, (1) * elementHeight);
+            WizardPage.PlaceControlOnPanel(m_lblFinish, regionPanel, ref paneltop, elementHeight);
 
         }
         #endregion
